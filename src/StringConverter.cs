@@ -15,6 +15,14 @@ class StringConverter
      return new string(data);
    }
 
+   /// <summary>
+   /// Reads a NUL-terminated wide string.
+   /// </summary>
+   public static unsafe string ToCSharpString(char* src)
+   {
+     return new string(src);
+   }
+
    public static unsafe string ToCSharpString(std.bz* src, uint codePage)
    {
      // Length is read from byte offset 16; a zero length returns an empty string without reading

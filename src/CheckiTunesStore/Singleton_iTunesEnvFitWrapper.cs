@@ -98,6 +98,15 @@ namespace DllWrapper.CheckiTunesStore
             Dispose(true);
             System.GC.SuppressFinalize(this);
         }
+
+        /// <summary>
+        /// Hands the manager to its native Destroy function and clears the pointer.
+        /// </summary>
+        private unsafe void DestroyEnvFitManager()
+        {
+            Module1.DestroyiTunesEnvFitManager(m_iTunesEnvFitManager);
+            m_iTunesEnvFitManager = null;
+        }
         private unsafe TunesEnvFit.IiTunesEnvFitManager* m_iTunesEnvFitManager;
         private unsafe TunesEnvFit.IiTunesEnvFitCallback* m_callback;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using DllWrapper.Weblog;
 
 namespace DllWrapper.FeedBack
@@ -9,6 +10,28 @@ namespace DllWrapper.FeedBack
     /// </summary>
     public class FileReportWrapper
     {
+        public unsafe FileReportWrapper()
+        {
+            m_pInfo = (MFileInfo*)NativeMemory.AllocZeroed((nuint)sizeof(MFileInfo));
+        }
+
+        public unsafe string FileDesc { set { Store(&m_pInfo->FileDesc, value); } }
+        public unsafe string FileMD5 { set { Store(&m_pInfo->FileMD5, value); } }
+        public unsafe string FileName { set { Store(&m_pInfo->FileName, value); } }
+        public unsafe string FilePath { set { Store(&m_pInfo->FilePath, value); } }
+        public unsafe string LangCode { set { Store(&m_pInfo->LangCode, value); } }
+        public unsafe string ReportType { set { Store(&m_pInfo->ReportType, value); } }
+        public unsafe string Version { set { Store(&m_pInfo->Version, value); } }
+
+        /// <summary>
+        /// Replaces a field's native wide string with a copy of value.
+        /// </summary>
+        private static unsafe void Store(char** field, string value)
+        {
+            Marshal.FreeHGlobal((IntPtr)(*field));
+            *field = (char*)Marshal.StringToHGlobalUni(value);
+        }
+
         public unsafe MFileInfo* Info
         {
             get { return m_pInfo; }
@@ -19,6 +42,18 @@ namespace DllWrapper.FeedBack
 
     public class ReportWrapper : IDisposable
     {
+        /// <summary>
+        /// Hands the file info to the native report call and returns its result, 0 on success; the
+        /// ID that it gives back replaces an earlier one.
+        /// </summary>
+        public unsafe int Report(FileReportWrapper fileInfo)
+        {
+            DestoryReport();
+            sbyte* id = null;
+            int result = Module1.ReportFile(fileInfo.Info, &id);
+            m_pID = id;
+            return result;
+        }
 
         public unsafe sbyte* GetID()
         {

@@ -25,6 +25,11 @@ namespace DllWrapper.Weblog
         private string m_UserGUID;
         private string m_UseID;
 
+        public unsafe WeblogWrapper()
+        {
+            m_pWebLog = Module1.CreateExportObj();
+        }
+
         /// <summary>
         /// Destroys the native web log only when the pointer is non-zero.
         /// </summary>
@@ -46,8 +51,18 @@ namespace DllWrapper.Weblog
             return m_UseID;
         }
 
-        public void GetUserInfo()
+        public unsafe void GetUserInfo()
         {
+            m_UserGUID = StringConverter.ToCSharpString(Module1.GetUserGuid(m_pWebLog), 65001);
+            m_UseID = StringConverter.ToCSharpString(Module1.GetUserID(m_pWebLog));
+        }
+
+        /// <summary>
+        /// Reports the operation's number to the web log.
+        /// </summary>
+        public unsafe void SendUserOperation(UserOperation operation)
+        {
+            Module1.SendUserOperation(m_pWebLog, (int)operation);
         }
 
         /// <summary>
