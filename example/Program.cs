@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using DllWrapper.Connection;
 using DllWrapper.FeedBack;
 using DllWrapper.Weblog;
 
@@ -10,3 +12,13 @@ int result = new FeedBack(webLog).ReportFile(Path.GetFileName(args[0]), args[0],
 Console.WriteLine($"Report: result {result}, file ID {fileID}");
 webLog.GetUserInfo();
 Console.WriteLine($"User GUID {webLog.GetUserGuid()}, user ID {webLog.GetUserID()}");
+
+ConnectionService connection = ConnectionServiceSingleton.Instance();
+connection.DeviceStateChangedEvent += (sender, info) => Console.WriteLine($"Device {info.UniqueDeviceID}, handle {info.Handle}: {info.State}");
+connection.AcceptStateChangedEvent(true);
+DeviceLayer.ReportDeviceMode(new DeviceModeInfo { UniqueDeviceID = "iPhone", Handle = 1, State = DEVICE_STATE.STATE_NOT_UNLOCK });
+DeviceLayer.ReportDeviceMode(new DeviceModeInfo { UniqueDeviceID = "iPad", Handle = 2, State = DEVICE_STATE.STATE_NORMAL });
+DeviceLayer.ReportDeviceMode(new DeviceModeInfo { UniqueDeviceID = "iPad", Handle = 2, State = DEVICE_STATE.STATE_RECOVERY });
+Console.WriteLine($"Locked: iPhone {connection.IsDeviceLocked(1)}, iPad {connection.IsDeviceLocked(2)}");
+DEVICE_STATE recovery = connection.WaitForDeviceState(1000, new List<DEVICE_STATE> { DEVICE_STATE.STATE_RECOVERY });
+Console.WriteLine($"Waited for recovery: {recovery}");

@@ -101,18 +101,38 @@ namespace DllWrapper.Connection
             }
         }
 
-        public void AcceptStateChangedEvent(bool flag)
+        /// <summary>
+        /// Creates the native listener on the first call, then tells it whether to pass device
+        /// mode changes on to OnDeviceModeChanged.
+        /// </summary>
+        public unsafe void AcceptStateChangedEvent(bool flag)
         {
+            if (m_pListener == null)
+            {
+                m_pListener = Module1.CreateConnectListener();
+            }
+            Module1.AcceptStateChangedEvent(m_pListener, flag);
         }
 
+        /// <summary>
+        /// True when the device with that handle last reported STATE_NOT_UNLOCK.
+        /// </summary>
         public bool IsDeviceLocked(int deviceHandle)
         {
-            return false;
+            return Module1.IsDeviceLocked(deviceHandle);
         }
 
-        public DEVICE_STATE WaitForDeviceState(int timeout, List<DEVICE_STATE> state)
+        /// <summary>
+        /// The state of a device in one of the given states, waiting up to timeout milliseconds for
+        /// one; STATE_NONE when the time runs out.
+        /// </summary>
+        public unsafe DEVICE_STATE WaitForDeviceState(int timeout, List<DEVICE_STATE> state)
         {
-            return default(DEVICE_STATE);
+            DEVICE_STATE[] states = state.ToArray();
+            fixed (DEVICE_STATE* pStates = states)
+            {
+                return (DEVICE_STATE)Module1.WaitForDeviceState(timeout, (int*)pStates, states.Length);
+            }
         }
 
 
