@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DllWrapper.CheckiTunesStore;
 using DllWrapper.Connection;
 using DllWrapper.FeedBack;
 using DllWrapper.Weblog;
@@ -22,3 +23,9 @@ DeviceLayer.ReportDeviceMode(new DeviceModeInfo { UniqueDeviceID = "iPad", Handl
 Console.WriteLine($"Locked: iPhone {connection.IsDeviceLocked(1)}, iPad {connection.IsDeviceLocked(2)}");
 DEVICE_STATE recovery = connection.WaitForDeviceState(1000, new List<DEVICE_STATE> { DEVICE_STATE.STATE_RECOVERY });
 Console.WriteLine($"Waited for recovery: {recovery}");
+
+iTunesEnvFitWrapper envFit = EnvFitWrapperSingleton.Instance();
+envFit.iTunesEnvErrorEvent += (sender, errorCode, msg) => Console.WriteLine($"iTunes environment error {errorCode}: {msg}");
+envFit.CheckiTunrsFitEvent += (sender, state) => Console.WriteLine($"iTunes environment fitted: {state}");
+Console.WriteLine($"iTunes environment: {envFit.CheckTunesEnv()}");
+envFit.FitTunesEnv();

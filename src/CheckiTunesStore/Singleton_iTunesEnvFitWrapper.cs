@@ -56,6 +56,28 @@ namespace DllWrapper.CheckiTunesStore
 
     public partial class iTunesEnvFitWrapper : EnvFitWrapperSingleton, IDisposable
     {
+        public unsafe iTunesEnvFitWrapper()
+        {
+            m_iTunesEnvFitManager = Module1.CreateiTunesEnvFitManager();
+        }
+
+        /// <summary>
+        /// Which iTunes the manager finds installed.
+        /// </summary>
+        public unsafe TunesEnvResult CheckTunesEnv()
+        {
+            return (TunesEnvResult)Module1.CheckTunesEnv(m_iTunesEnvFitManager);
+        }
+
+        /// <summary>
+        /// The manager fits the environment to the iTunes that it finds and reports through
+        /// OnFittedTunesEnv, first through OnTunesEnvError when it can't.
+        /// </summary>
+        public unsafe void FitTunesEnv()
+        {
+            Module1.FitTunesEnv(m_iTunesEnvFitManager);
+        }
+
         /// <summary>
         /// Raises CheckiTunrsFitEvent with the outcome; the delegate is copied first so a
         /// concurrent unsubscribe cannot cause a null call.
