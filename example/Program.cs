@@ -4,6 +4,7 @@ using System.IO;
 using DllWrapper.CheckiTunesStore;
 using DllWrapper.Connection;
 using DllWrapper.FeedBack;
+using DllWrapper.Register;
 using DllWrapper.Weblog;
 
 // Usage: Example <file to report> <iTunes setup: a zip of .msi files>
@@ -29,3 +30,7 @@ envFit.iTunesEnvErrorEvent += (sender, errorCode, msg) => Console.WriteLine($"iT
 envFit.CheckiTunrsFitEvent += (sender, state) => Console.WriteLine($"iTunes environment fitted: {state}");
 Console.WriteLine($"iTunes environment: {envFit.CheckTunesEnv()}");
 envFit.FitTunesEnv();
+
+RegisterWrapper register = RegisterWrapperSingleton.Instance();
+register.CheckRegisterValidEvent += (sender, state) => Console.WriteLine($"Registration: {state}");
+register.Register("user@example.com", "1234-5678");

@@ -113,6 +113,18 @@ namespace DllWrapper.Register
             m_registerManager = Module1.GetRegisterObj();
         }
 
+        /// <summary>
+        /// Hands the email and code to the manager, whose answer comes back through
+        /// OnCheckRegisterValidChanged.
+        /// </summary>
+        public unsafe void Register(string email, string code)
+        {
+            fixed (char* pEmail = email, pCode = code)
+            {
+                Module1.Register(m_registerManager, pEmail, pCode);
+            }
+        }
+
         public event CheckRegisterValidEventHandler CheckRegisterValidEvent;
         /// <summary>
         /// The raw int is cast without a range check, so values outside the enum reach subscribers
