@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using DllWrapper.CheckiTunesStore;
 using DllWrapper.Connection;
 using DllWrapper.FeedBack;
 using DllWrapper.Register;
+using DllWrapper.TunesCare;
 using DllWrapper.Weblog;
 
 // Usage: Example <file to report> <iTunes setup: a zip of .msi files>
@@ -34,3 +36,17 @@ envFit.FitTunesEnv();
 RegisterWrapper register = RegisterWrapperSingleton.Instance();
 register.CheckRegisterValidEvent += (sender, state) => Console.WriteLine($"Registration: {state}");
 register.Register("user@example.com", "1234-5678");
+
+iTunesRepairWrapper repair = RepairWrapperSingleton.Instance();
+repair.DownloadProgressChangedEvent += (downSize, allSize) => Console.WriteLine($"Downloaded {downSize} of {allSize}");
+repair.InstallProgressChangedEvent += (msiCount, name, progress, total) => Console.WriteLine($"Installing {name}: {progress} of {total}");
+string setup = Path.Combine(Path.GetTempPath(), "iTunesSetup.zip");
+repair.StartDownloadItunes(args[1], setup);
+if (repair.GetDownloadState() == DwonloadStatus.None)
+{
+    Console.WriteLine($"The download of {args[1]} did not start");
+    return;
+}
+SpinWait.SpinUntil(() => repair.GetDownloadState() == DwonloadStatus.Complete);
+Console.WriteLine("Download complete");
+repair.InstallItunes(setup);

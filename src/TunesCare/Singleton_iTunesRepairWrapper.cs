@@ -53,11 +53,46 @@ namespace DllWrapper.TunesCare
         public event InstallCallBack InstallProgressChangedEvent;
 
         /// <summary>
-        /// Stopping has no effect, and the download state is left unchanged.
+        /// Starts the native download of url into savePath; the state is Downloading from then on.
+        /// Where the source can't be opened no download starts, and the state stays as it was.
         /// </summary>
-        public void StopDownladItunes()
+        public unsafe void StartDownloadItunes(string url, string savePath)
         {
+            fixed (char* pUrl = url, pSavePath = savePath)
+            {
+                void* downloader = Module1.RP_CreateDownloader(pUrl, pSavePath);
+                if (downloader != null)
+                {
+                    m_pDownloader = downloader;
+                    m_downloadState = DwonloadStatus.Downloading;
+                    Module1.RP_StartDownladItunes(downloader);
+                }
+            }
+        }
 
+        /// <summary>
+        /// Stops the download in the native downloader, which deletes the part it wrote; the state
+        /// goes back to None and the downloader is dropped.
+        /// </summary>
+        public unsafe void StopDownladItunes()
+        {
+            if (m_pDownloader != null)
+            {
+                Module1.RP_StopDownladItunes(m_pDownloader);
+                m_pDownloader = null;
+            }
+            m_downloadState = DwonloadStatus.None;
+        }
+
+        /// <summary>
+        /// Installs the packages of the setup, each reported through RaiseInstallProgressChangedEvent.
+        /// </summary>
+        public unsafe void InstallItunes(string setupPath)
+        {
+            fixed (char* pSetupPath = setupPath)
+            {
+                Module1.RP_InstallItunes(pSetupPath);
+            }
         }
 
         /// <summary>
@@ -98,10 +133,14 @@ namespace DllWrapper.TunesCare
 
         /// <summary>
         /// Subscribers receive the byte counts unchanged, for example 50 of 200 for a download one
-        /// quarter done.
+        /// quarter done; the state becomes Complete when the whole size is reached.
         /// </summary>
         public void RaiseDownloadProgressChangedEvent(long downSize, long allSize)
         {
+            if (downSize >= allSize)
+            {
+                m_downloadState = DwonloadStatus.Complete;
+            }
             ProgressCallBack evt = this.DownloadProgressChangedEvent;
             if (evt != null)
             {
