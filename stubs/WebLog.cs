@@ -67,7 +67,7 @@ internal static unsafe partial class Module1
     /// </summary>
     public static void SendUserOperation(IWebLog* webLog, int operation)
     {
-        string guid = File.ReadAllText(Path.Combine(Folder(), "guid.txt"));
+        string guid = StringConverter.ToCSharpString(&webLog->m_userGuid, 65001);
         File.AppendAllText(Path.Combine(Folder(), "weblog.log"), guid + " " + operation + "\n");
     }
 
