@@ -48,7 +48,8 @@ class StringConverter
      switch (codePage)
      {
        case 0:
-         result = Encoding.ASCII.GetString(buffer);
+         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+         result = Encoding.GetEncoding(0).GetString(buffer);
          break;
 
        case 65000:
