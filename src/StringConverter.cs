@@ -3,7 +3,7 @@ using System.Text;
 
 class StringConverter
 {
-   public static unsafe string ToCSharpString(std.ci* src)
+   public static unsafe string ToCSharpString(std.wstring* src)
    {
      char* data = (char*)src;
      // When the capacity stored at byte offset 20 is 8 or more, the characters live in a separate
@@ -23,7 +23,7 @@ class StringConverter
      return new string(src);
    }
 
-   public static unsafe string ToCSharpString(std.bz* src, uint codePage)
+   public static unsafe string ToCSharpString(std.@string* src, uint codePage)
    {
      // Length is read from byte offset 16; a zero length returns an empty string without reading
      // the buffer.

@@ -1,4 +1,4 @@
-// Stand-in for MSVC's std::wstring (std.ci) and std::string (std.bz), which can't be had here:
+// Stand-in for MSVC's std::wstring and std::string, which can't be had here:
 // their 24-byte layout that StringConverter reads by offset, and what the native stand-ins need
 // to fill and free one.
 using System.Runtime.InteropServices;
@@ -10,13 +10,13 @@ namespace std
     /// std::wstring: up to 7 characters inline, else a pointer to them; length at byte offset 16,
     /// capacity at 20.
     /// </summary>
-    public unsafe struct ci
+    public unsafe struct wstring
     {
         public fixed byte m_buffer[16];
         public uint m_size;
         public uint m_capacity;
 
-        internal static void Assign(ci* target, string value)
+        internal static void Assign(wstring* target, string value)
         {
             Fill((byte*)target, Encoding.Unicode.GetBytes(value + "\0"), 2);
         }
@@ -57,15 +57,15 @@ namespace std
     /// std::string: up to 15 bytes inline, else a pointer to them; length at byte offset 16,
     /// capacity at 20.
     /// </summary>
-    public unsafe struct bz
+    public unsafe struct @string
     {
         public fixed byte m_buffer[16];
         public uint m_size;
         public uint m_capacity;
 
-        internal static void Assign(bz* target, string value)
+        internal static void Assign(@string* target, string value)
         {
-            ci.Fill((byte*)target, Encoding.UTF8.GetBytes(value + "\0"), 1);
+            wstring.Fill((byte*)target, Encoding.UTF8.GetBytes(value + "\0"), 1);
         }
     }
 }

@@ -12,8 +12,8 @@ using System.Security.Cryptography;
 /// </summary>
 public struct IWebLog
 {
-    public std.bz m_userGuid;
-    public std.ci m_userID;
+    public std.@string m_userGuid;
+    public std.wstring m_userID;
 }
 
 /// <summary>
@@ -40,24 +40,24 @@ internal static unsafe partial class Module1
             File.WriteAllText(guidFile, Guid.NewGuid().ToString());
         }
         IWebLog* webLog = (IWebLog*)NativeMemory.AllocZeroed((nuint)sizeof(IWebLog));
-        std.bz.Assign(&webLog->m_userGuid, File.ReadAllText(guidFile));
-        std.ci.Assign(&webLog->m_userID, Environment.UserName);
+        std.@string.Assign(&webLog->m_userGuid, File.ReadAllText(guidFile));
+        std.wstring.Assign(&webLog->m_userID, Environment.UserName);
         return webLog;
     }
 
     public static void DestroyExportObj(IWebLog* webLog)
     {
-        std.ci.Free((byte*)&webLog->m_userGuid, 1);
-        std.ci.Free((byte*)&webLog->m_userID, 2);
+        std.wstring.Free((byte*)&webLog->m_userGuid, 1);
+        std.wstring.Free((byte*)&webLog->m_userID, 2);
         NativeMemory.Free(webLog);
     }
 
-    public static std.bz* GetUserGuid(IWebLog* webLog)
+    public static std.@string* GetUserGuid(IWebLog* webLog)
     {
         return &webLog->m_userGuid;
     }
 
-    public static std.ci* GetUserID(IWebLog* webLog)
+    public static std.wstring* GetUserID(IWebLog* webLog)
     {
         return &webLog->m_userID;
     }
