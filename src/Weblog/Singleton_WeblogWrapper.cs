@@ -35,7 +35,7 @@ namespace DllWrapper.Weblog
         /// </summary>
         private unsafe void DestoryWebLog()
         {
-            if ((IntPtr)m_pWebLog != IntPtr.Zero)
+            if (m_pWebLog != null)
             {
                 Module1.DestroyExportObj(m_pWebLog);
             }
