@@ -48,7 +48,7 @@ namespace DllWrapper.FeedBack
         /// </summary>
         public unsafe int Report(FileReportWrapper fileInfo)
         {
-            DestoryReport();
+            DestroyReport();
             sbyte* id = null;
             int result = Module1.ReportFile(fileInfo.Info, &id);
             m_pID = id;
@@ -63,7 +63,7 @@ namespace DllWrapper.FeedBack
         /// <summary>
         /// Clears the pointer after deleting, so later GetID calls return null.
         /// </summary>
-        private unsafe void DestoryReport()
+        private unsafe void DestroyReport()
         {
             Module1.delete(m_pID, 1);
             m_pID = null;
@@ -73,7 +73,7 @@ namespace DllWrapper.FeedBack
         {
             if (disposing)
             {
-                DestoryReport();
+                DestroyReport();
             }
         }
 

@@ -23,7 +23,7 @@ namespace DllWrapper.Weblog
 
         // user info
         private string m_UserGUID;
-        private string m_UseID;
+        private string m_UserID;
 
         public unsafe WeblogWrapper()
         {
@@ -33,7 +33,7 @@ namespace DllWrapper.Weblog
         /// <summary>
         /// Destroys the native web log only when the pointer is non-zero.
         /// </summary>
-        private unsafe void DestoryWebLog()
+        private unsafe void DestroyWebLog()
         {
             if (m_pWebLog != null)
             {
@@ -48,13 +48,13 @@ namespace DllWrapper.Weblog
 
         public string GetUserID()
         {
-            return m_UseID;
+            return m_UserID;
         }
 
         public unsafe void GetUserInfo()
         {
             m_UserGUID = StringConverter.ToCSharpString(Module1.GetUserGuid(m_pWebLog), 65001);
-            m_UseID = StringConverter.ToCSharpString(Module1.GetUserID(m_pWebLog));
+            m_UserID = StringConverter.ToCSharpString(Module1.GetUserID(m_pWebLog));
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace DllWrapper.Weblog
         {
             if (disposing)
             {
-                DestoryWebLog();
+                DestroyWebLog();
             }
         }
 
