@@ -49,17 +49,17 @@ internal static unsafe partial class Module1
         return downloader;
     }
 
-    public static void RP_StartDownladItunes(void* downloader)
+    public static void RP_StartDownloadItunes(void* downloader)
     {
         ((Thread)GCHandle.FromIntPtr(((Downloader*)downloader)->m_thread).Target).Start();
     }
 
-    public static void RP_PauseDownladItunes(void* downloader)
+    public static void RP_PauseDownloadItunes(void* downloader)
     {
         Volatile.Write(ref ((Downloader*)downloader)->m_paused, 1);
     }
 
-    public static void RP_ResumeDownladItunes(void* downloader)
+    public static void RP_ResumeDownloadItunes(void* downloader)
     {
         Volatile.Write(ref ((Downloader*)downloader)->m_paused, 0);
     }
@@ -67,7 +67,7 @@ internal static unsafe partial class Module1
     /// <summary>
     /// Stops the copy, which deletes the part it wrote, waits for it to end and frees the downloader.
     /// </summary>
-    public static void RP_StopDownladItunes(void* downloader)
+    public static void RP_StopDownloadItunes(void* downloader)
     {
         Downloader* pDownloader = (Downloader*)downloader;
         Volatile.Write(ref pDownloader->m_stopped, 1);

@@ -65,7 +65,7 @@ namespace DllWrapper.TunesCare
                 {
                     m_pDownloader = downloader;
                     m_downloadState = DwonloadStatus.Downloading;
-                    Module1.RP_StartDownladItunes(downloader);
+                    Module1.RP_StartDownloadItunes(downloader);
                 }
             }
         }
@@ -78,7 +78,7 @@ namespace DllWrapper.TunesCare
         {
             if (m_pDownloader != null)
             {
-                Module1.RP_StopDownladItunes(m_pDownloader);
+                Module1.RP_StopDownloadItunes(m_pDownloader);
                 m_pDownloader = null;
             }
             m_downloadState = DwonloadStatus.None;
@@ -104,7 +104,7 @@ namespace DllWrapper.TunesCare
             if (m_pDownloader != null)
             {
                 m_downloadState = DwonloadStatus.Paused;
-                Module1.RP_PauseDownladItunes(m_pDownloader);
+                Module1.RP_PauseDownloadItunes(m_pDownloader);
             }
         }
 
@@ -116,7 +116,7 @@ namespace DllWrapper.TunesCare
             if (m_pDownloader != null)
             {
                 m_downloadState = DwonloadStatus.Downloading;
-                Module1.RP_ResumeDownladItunes(m_pDownloader);
+                Module1.RP_ResumeDownloadItunes(m_pDownloader);
             }
         }
 
